@@ -133,7 +133,7 @@ public class CharacterManager : SingletonMonoBehaviour<CharacterManager>
 
     private void CheckTouch()
     {
-        if (TouchMgr.IsDown(0))
+        if (TouchMgr.IsDown(0) || TouchMgr.IsUpBegan(0))
         {
             isTouching = true;
             if (!TouchMgr.IsDownBegan(0))

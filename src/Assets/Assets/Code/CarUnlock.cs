@@ -18,6 +18,7 @@ public class CarUnlock : MonoBehaviour
         myCar = car;
         iClick = click;
         sprVolang = car.ImageVolang;
+        txtCost.text = myCar.Cost.ToString();
         GetComponent<Button>().onClick.AddListener(() => {
             OnClickUnlockCar();
         });

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public static class GameDataMgr
+{
+    public static int Revive;
+    public static int Score;
+
+    public static int Coin
+    {
+        get => PlayerPrefs.GetInt("Coin");
+        set => PlayerPrefs.SetInt("Coin", value);
+    }
+
+    public static int HighScore
+    {
+        get => PlayerPrefs.GetInt("HighScore");
+        set => PlayerPrefs.SetInt("HighScore", value);
+    }
+
+    public static string CarSelect
+    {
+        get => PlayerPrefs.GetString("CarSelect");
+        set => PlayerPrefs.SetString("CarSelect", value);
+    }
+
+    public static bool FirstLuanchGame
+    {
+        get => PlayerPrefs.GetInt("FirstLuanchGame", 1) == 1;
+        set => PlayerPrefs.SetInt("FirstLuanchGame", value ? 1 : 0);
+    }
+}
