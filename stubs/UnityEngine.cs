@@ -27,6 +27,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             GameObject clone = Copy(original, parent, map);
+            clone.name += "(Clone)";
             foreach (Component c in map.Values.OfType<Component>())
                 for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

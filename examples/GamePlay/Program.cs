@@ -71,7 +71,7 @@ public static class GamePlay
                     phase = TouchPhase.Ended;
                 break;
             case "click":
-                Button button = Object.FindObjectsOfType<Button>().Where(b => b.name == words[1]).ElementAtOrDefault(words.Length > 2 ? int.Parse(words[2]) : 0);
+                Button button = Object.FindObjectsOfType<Button>().Where(b => b.name.StartsWith(words[1])).ElementAtOrDefault(words.Length > 2 ? int.Parse(words[2]) : 0);
                 if (button == null)
                     return "error: no active button " + words[1];
                 button.onClick.Invoke();

@@ -14,7 +14,10 @@ public class ContentMgr : SingletonMonoBehaviour<ContentMgr>
         if (item != null)
             pool.Remove(item);
         else
+        {
             item = Instantiate(prefabs.Find(x => x.name == id), transform);
+            item.name = id;
+        }
         item.SetActive(true);
         return item;
     }
