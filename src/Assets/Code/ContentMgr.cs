@@ -22,7 +22,7 @@ public class ContentMgr : SingletonMonoBehaviour<ContentMgr>
         return item;
     }
 
-    public void Despaw(GameObject obj)
+    public void Despawn(GameObject obj)
     {
         obj.SetActive(false);
         pool.Add(obj);

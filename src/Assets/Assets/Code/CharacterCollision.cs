@@ -16,7 +16,7 @@ public class CharacterCollision : MonoBehaviour
         {
             AudioManager.Instance.Shot("Coin");
             GameDataMgr.Coin += 1;
-            ContentMgr.Instance.Despaw(other.gameObject);
+            ContentMgr.Instance.Despawn(other.gameObject);
             this.PostEvent(EventID.UpdateCoin);
         }
     }
