@@ -125,7 +125,7 @@ public class GameTests
     public void ShopBuysWhatTheCoinsCoverAndSelectsUnlockedCars()
     {
         Assert.Contains("shop=2000 count=2000 ", Run("frames 1", "click Item 2"));
-        Assert.False(GameDataMgr.FirstLuanchGame);
+        Assert.False(GameDataMgr.FirstLaunchGame);
         Transform[] items = All<Button>("Item").Select(b => b.transform).ToArray();
         Assert.Equal("1500", items[1].GetChild(1).GetChild(0).GetComponent<Text>().text);
         Assert.Contains("shop=500 ", Run("click Item 1"));

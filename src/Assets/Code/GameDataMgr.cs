@@ -23,9 +23,9 @@ public static class GameDataMgr
         set => PlayerPrefs.SetString("CarSelect", value);
     }
 
-    public static bool FirstLuanchGame
+    public static bool FirstLaunchGame
     {
-        get => PlayerPrefs.GetInt("FirstLuanchGame", 1) == 1;
-        set => PlayerPrefs.SetInt("FirstLuanchGame", value ? 1 : 0);
+        get => PlayerPrefs.GetInt("FirstLaunchGame", 1) == 1;
+        set => PlayerPrefs.SetInt("FirstLaunchGame", value ? 1 : 0);
     }
 }

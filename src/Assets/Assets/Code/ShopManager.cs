@@ -20,12 +20,12 @@ public class ShopManager : MonoBehaviour, IClick
     // Use this for initialization
     private void Start()
     {
-        if (GameDataMgr.FirstLuanchGame)
+        if (GameDataMgr.FirstLaunchGame)
         {
             PlayerPrefs.SetInt(ListCar[0].IDCar, 1);
             GameDataMgr.CarSelect = ListCar[0].IDCar;
             GameDataMgr.Coin = 2000;
-            GameDataMgr.FirstLuanchGame = false;
+            GameDataMgr.FirstLaunchGame = false;
         }
         SetTextCurrentCoin();
         for (int i = 0; i < ListCar.Count; i++)
