@@ -21,11 +21,11 @@ public class MapBuilder : MonoBehaviour
         if (!Directory.Exists(folderPath))
             Directory.CreateDirectory(folderPath);
         var fileName = "Map0";
-        int stai = 0;
+        int mapNumber = 0;
         while (File.Exists(folderPath + fileName + ".json"))
         {
-            stai++;
-            fileName = "Map" + stai;
+            mapNumber++;
+            fileName = "Map" + mapNumber;
         }
         using (FileStream fs = new FileStream(folderPath + fileName + ".json", FileMode.Create))
         {
